@@ -1,0 +1,120 @@
+// Stand-in for the Unity engine: the frame loop, time, coroutines and keyboard input, run by the start and the tests.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine;
+
+public static class Engine
+{
+    public static readonly List<GameObject> Scene = new();
+    internal static readonly List<(double time, Object obj)> later = new();
+    static readonly List<Routine> routines = new();
+    internal static double time, realtime;
+    static int frames;
+    const double Eps = 1e-4;
+
+    class Routine
+    {
+        public MonoBehaviour owner;
+        public IEnumerator body;
+        public double gameDue, realDue;
+        public int frame;
+    }
+
+    // Runs one frame of 0.02 s with these keys held.
+    public static void Frame(params KeyCode[] held)
+    {
+        Input.Hold(held);
+        frames++;
+        Time.deltaTime = 0.02f * Time.timeScale;
+        time += Time.deltaTime;
+        realtime += 0.02;
+        List<MonoBehaviour> fresh = Behaviours().Where(b => !b.awoken).ToList();
+        fresh.ForEach(b => { b.awoken = true; Call(b, "Awake"); });
+        fresh.ForEach(b => { b.started = true; Call(b, "Start"); });
+        if (Time.timeScale > 0)
+        {
+            Behaviours().ForEach(b => Call(b, "FixedUpdate", null, true));
+            Physics2D.Step();
+        }
+        Behaviours().ForEach(b => Call(b, "Update", null, true));
+        foreach (Routine r in routines.ToList())
+        {
+            if (r.owner.destroyed) routines.Remove(r);
+            else if (r.frame < frames && time + Eps >= r.gameDue && realtime + Eps >= r.realDue && !Advance(r)) routines.Remove(r);
+        }
+        foreach (var l in later.Where(l => l.time <= time + Eps).ToList())
+        {
+            later.Remove(l);
+            Object.Destroy(l.obj);
+        }
+    }
+
+    static List<MonoBehaviour> Behaviours() => Scene.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+
+    internal static void Call(MonoBehaviour b, string name, object arg = null, bool update = false)
+    {
+        if (b.destroyed || (update && !b.enabled)) return;
+        MethodInfo m = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        m?.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg });
+    }
+
+    internal static void Start(MonoBehaviour owner, IEnumerator body)
+    {
+        Routine r = new() { owner = owner, body = body };
+        if (Advance(r)) routines.Add(r);
+    }
+
+    static bool Advance(Routine r)
+    {
+        if (!r.body.MoveNext()) return false;
+        r.frame = frames;
+        r.gameDue = r.body.Current is WaitForSeconds w ? time + w.seconds : 0;
+        r.realDue = r.body.Current is WaitForSecondsRealtime rt ? realtime + rt.seconds : 0;
+        return true;
+    }
+}
+
+public static class Time
+{
+    public static float deltaTime, timeScale = 1;
+    public static float time => (float)Engine.time;
+}
+
+public class WaitForSeconds
+{
+    public readonly float seconds;
+    public WaitForSeconds(float seconds) => this.seconds = seconds;
+}
+
+public class WaitForSecondsRealtime
+{
+    public readonly float seconds;
+    public WaitForSecondsRealtime(float seconds) => this.seconds = seconds;
+}
+
+public enum KeyCode
+{
+    A, B, D, W, Space, LeftArrow, RightArrow, Mouse0
+}
+
+public static class Input
+{
+    static HashSet<KeyCode> _held = new(), _was = new();
+    public static Vector3 mousePosition { get; set; }
+
+    internal static void Hold(KeyCode[] keys)
+    {
+        _was = _held;
+        _held = new HashSet<KeyCode>(keys);
+    }
+
+    public static bool GetKey(KeyCode key) => _held.Contains(key);
+    public static bool GetKeyDown(KeyCode key) => _held.Contains(key) && !_was.Contains(key);
+    public static bool GetKeyUp(KeyCode key) => !_held.Contains(key) && _was.Contains(key);
+
+    public static float GetAxis(string axisName) =>
+        (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1 : 0);
+}
