@@ -31,15 +31,15 @@ public static class Engine
         Time.deltaTime = 0.02f * Time.timeScale;
         time += Time.deltaTime;
         realtime += 0.02;
-        List<MonoBehaviour> fresh = Behaviours().Where(b => !b.awoken).ToList();
+        List<MonoBehaviour> fresh = All<MonoBehaviour>().Where(b => !b.awoken).ToList();
         fresh.ForEach(b => { b.awoken = true; Call(b, "Awake"); });
         fresh.ForEach(b => { b.started = true; Call(b, "Start"); });
         if (Time.timeScale > 0)
         {
-            Behaviours().ForEach(b => Call(b, "FixedUpdate", null, true));
+            All<MonoBehaviour>().ForEach(b => Call(b, "FixedUpdate", null, true));
             Physics2D.Step();
         }
-        Behaviours().ForEach(b => Call(b, "Update", null, true));
+        All<MonoBehaviour>().ForEach(b => Call(b, "Update", null, true));
         foreach (Routine r in routines.ToList())
         {
             if (r.owner.destroyed) routines.Remove(r);
@@ -52,7 +52,7 @@ public static class Engine
         }
     }
 
-    static List<MonoBehaviour> Behaviours() => Scene.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+    internal static List<T> All<T>() => Scene.ToList().SelectMany(g => g.components).OfType<T>().ToList();
 
     internal static void Call(MonoBehaviour b, string name, object arg = null, bool update = false)
     {

@@ -24,7 +24,7 @@ public class Object
 
     internal Object Clone() => (Object)MemberwiseClone();
 
-    public static T FindObjectOfType<T>() where T : Object => Engine.Scene.SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+    public static T FindObjectOfType<T>() where T : Object => Engine.All<T>().FirstOrDefault();
 
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
