@@ -27,7 +27,6 @@ public class LevelManager : MonoBehaviour
             _timer -= Time.deltaTime;
             if (_timer <= 0)
             {
-                //the baby is lost for good: start the level again
                 _timerRunning = false;
                 SceneManager.LoadScene(SceneManager.GetActiveScene().name);
                 return;

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the frame loop, time, coroutines and keyboard input, run by the start and the tests.
+// Stand-in for the Unity engine: the frame loop, time, coroutines and input, run by the start and the tests, and
+// the camera, sound and picture parts, which draw and play nothing: each keeps what it is given.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +34,7 @@ public static class Engine
         realtime += 0.02;
         List<MonoBehaviour> fresh = All<MonoBehaviour>().Where(b => !b.awoken).ToList();
         fresh.ForEach(b => { b.awoken = true; Call(b, "Awake"); });
-        fresh.ForEach(b => { b.started = true; Call(b, "Start"); });
+        fresh.ForEach(b => Call(b, "Start"));
         if (Time.timeScale > 0)
         {
             All<MonoBehaviour>().ForEach(b => Call(b, "FixedUpdate", null, true));
@@ -112,9 +113,61 @@ public static class Input
     }
 
     public static bool GetKey(KeyCode key) => _held.Contains(key);
-    public static bool GetKeyDown(KeyCode key) => _held.Contains(key) && !_was.Contains(key);
-    public static bool GetKeyUp(KeyCode key) => !_held.Contains(key) && _was.Contains(key);
+    public static bool GetKeyDown(KeyCode key) => GetKey(key) && !_was.Contains(key);
+    public static bool GetKeyUp(KeyCode key) => !GetKey(key) && _was.Contains(key);
 
     public static float GetAxis(string axisName) =>
         (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1 : 0);
+}
+
+public class Camera : Behaviour
+{
+    public static Camera main => FindObjectOfType<Camera>();
+
+    // An orthographic view of 1920 x 1080 pixels, 5 world units from its centre to its top.
+    public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + new Vector3(position.x - 960, position.y - 540) * (5f / 540);
+}
+
+public class AudioClip : Object { }
+
+public class AudioSource : Behaviour
+{
+    public float pitch = 1;
+
+    public void Play() { }
+    public void Stop() { }
+    public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+}
+
+public class Animator : Behaviour
+{
+    readonly Dictionary<string, bool> _bools = new();
+
+    public void SetBool(string name, bool value) => _bools[name] = value;
+}
+
+public class Material : Object
+{
+    public Color color = Color.white;
+}
+
+public class SpriteRenderer : Component
+{
+    public bool flipX, enabled = true;
+    public Color color = Color.white;
+    public Material material = new();
+}
+
+public class ParticleSystem : Component
+{
+    public void Play() { }
+}
+
+public struct LayerMask
+{
+    // Unity's built-in layers, then this game's own from 8 on.
+    static readonly string[] _layers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Player", "Baby", "Baby2" };
+
+    public static int NameToLayer(string layerName) => System.Array.IndexOf(_layers, layerName);
+    public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Sum(l => 1 << l);
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: vectors, colours and maths, only the members this game calls.
+// Stand-in for the Unity engine: vectors, colours and maths.
 using System;
 
 namespace UnityEngine;
@@ -76,10 +76,11 @@ public static class Mathf
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 }
 
-// Seeded once, so that a run of the game can be repeated.
 public static class Random
 {
-    static readonly System.Random _random = new(1);
+    static System.Random _random = new();
+
+    public static void InitState(int seed) => _random = new(seed);
 
     public static float Range(float min, float max) => min + (max - min) * (float)_random.NextDouble();
     public static int Range(int min, int max) => _random.Next(min, max);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: objects, components and the scene, only as far as this game calls them.
+// Stand-in for the Unity engine: objects, components and the scene.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -121,7 +121,7 @@ public class Behaviour : Component
 
 public class MonoBehaviour : Behaviour
 {
-    internal bool awoken, started;
+    internal bool awoken;
 
     public void StartCoroutine(IEnumerator routine) => Engine.Start(this, routine);
 

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's 2D physics: falling and moving bodies, axis-aligned boxes that push a body
-// out of the static ones, contact messages and BoxCast. No rotation, friction or bounce.
+// Stand-in for the Unity engine's 2D physics: moving bodies, axis-aligned boxes, contact messages, BoxCast.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,15 +19,9 @@ public class Collider2D : Behaviour
     public PhysicsMaterial2D sharedMaterial;
 
     // The body on this object or on the nearest parent.
-    internal Rigidbody2D body
-    {
-        get
-        {
-            Transform t = transform;
-            while (t != null && t.GetComponent<Rigidbody2D>() == null) t = t.parent;
-            return t?.GetComponent<Rigidbody2D>();
-        }
-    }
+    internal Rigidbody2D body => Body(transform);
+
+    static Rigidbody2D Body(Transform t) => t == null ? null : t.GetComponent<Rigidbody2D>() ?? Body(t.parent);
 }
 
 public class BoxCollider2D : Collider2D
@@ -67,16 +60,9 @@ public static class Physics2D
             {
                 Vector2 o = Overlap(c.transform.position, c.size, wall), d = c.transform.position - wall.transform.position;
                 if (o.x <= 0 || o.y <= 0) continue;
-                if (o.x < o.y)
-                {
-                    c.body.transform.position += new Vector3(d.x < 0 ? -o.x : o.x, 0);
-                    c.body.velocity.x = 0;
-                }
-                else
-                {
-                    c.body.transform.position += new Vector3(0, d.y < 0 ? -o.y : o.y);
-                    c.body.velocity.y = 0;
-                }
+                Vector2 v = c.body.velocity;
+                c.body.transform.position += o.x < o.y ? new Vector3(d.x < 0 ? -o.x : o.x, 0) : new Vector3(0, d.y < 0 ? -o.y : o.y);
+                c.body.velocity = o.x < o.y ? new Vector2(0, v.y) : new Vector2(v.x, 0);
             }
         }
 
@@ -115,7 +101,7 @@ public static class Physics2D
         };
     }
 
-    // How far a box at this centre and of this size overlaps the collider on each axis (below 0: the gap).
+    // How far the box overlaps the collider on each axis (below 0: the gap).
     static Vector2 Overlap(Vector2 centre, Vector2 size, BoxCollider2D other)
     {
         Vector2 d = centre - (Vector2)other.transform.position;
