@@ -221,7 +221,7 @@ public class PlayerContoller : MonoBehaviour
     /// </summary>
     void UpdateAcceleration()
     {
-        if (Input.GetKeyUp(KeyCode.Space) || Input.GetKeyUp(KeyCode.W))
+        if (!Input.GetKey(KeyCode.Space) && !Input.GetKey(KeyCode.W))
         {
             _holdingJump = false;
         }

@@ -50,8 +50,8 @@ public class GameTests
         Play("11");
         Assert.Equal(0.5f, At.y, 3);
         // pressed a moment before she lands: she jumps on landing; pressed long before: she doesn't
-        Play("1 Space", "16", "1 Space", "6");
-        Assert.True(At.y > 0.6f);
+        Play("1 Space", "16", "1 Space", "12");
+        Assert.InRange(At.y, 0.6f, 2); // a tap: a low jump
         Play("40", "1 Space", "4", "1 Space", "20");
         Assert.Equal(0.5f, At.y, 3);
     }
