@@ -114,7 +114,6 @@ public static class Input
 
     public static bool GetKey(KeyCode key) => _held.Contains(key);
     public static bool GetKeyDown(KeyCode key) => GetKey(key) && !_was.Contains(key);
-    public static bool GetKeyUp(KeyCode key) => !GetKey(key) && _was.Contains(key);
 
     public static float GetAxis(string axisName) =>
         (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1 : 0);
