@@ -267,13 +267,13 @@ public class PlayerContoller : MonoBehaviour
 
     private void UpdateSquashAndStretch()
     {
-        float velX = _rigidbody.velocity.y;
-        float velY = _rigidbody.velocity.x;
+        float velY = _rigidbody.velocity.y;
+        float velX = _rigidbody.velocity.x;
 
-        if (_grounded && Mathf.Abs(velY) > 0.2)
+        if (_grounded && Mathf.Abs(velX) > 0.2)
         {
-            _playerAnimator.SetBool("running" + ((velY > 0 != _facingRight) ? string.Empty : "_back"), true);
-            _playerAnimator.SetBool("running" + ((velY <= 0 != _facingRight) ? string.Empty : "_back"), false);
+            _playerAnimator.SetBool("running" + ((velX > 0 != _facingRight) ? string.Empty : "_back"), true);
+            _playerAnimator.SetBool("running" + ((velX <= 0 != _facingRight) ? string.Empty : "_back"), false);
         } else
         {
             _playerAnimator.SetBool("running", false);
@@ -282,14 +282,14 @@ public class PlayerContoller : MonoBehaviour
 
         if (!_grounded)
         {          
-            if (velX < -0.3f)
+            if (velY < -0.3f)
                 transform.localScale = Vector2.Lerp(transform.localScale, new Vector2(1.2f, 0.8f), 10 * Time.deltaTime);
-            else if (velX > 0.3f)
+            else if (velY > 0.3f)
                 transform.localScale = Vector2.Lerp(transform.localScale, new Vector2(0.8f, 1.2f), 10 * Time.deltaTime);
         }
         else
         {
-            if (Mathf.Abs(velY) > 0.2)
+            if (Mathf.Abs(velX) > 0.2)
             {
                  transform.localScale = Vector2.Lerp(new Vector2(1.05f, 0.95f), new Vector2(0.95f, 1.05f), Mathf.Abs(Mathf.Sin(10 * Time.time)));
             }
