@@ -36,7 +36,7 @@ public class PlayerContoller : MonoBehaviour
     /// <summary>
     /// Current state of the player facing direction
     /// </summary>
-    private bool _facingRight = false;
+    private bool _facingLeft = false;
     /// <summary>
     /// Is the player holding the jump button
     /// </summary>
@@ -181,16 +181,16 @@ public class PlayerContoller : MonoBehaviour
         //Toggle Spriterenderer flipX
         if (v.x > 0)
         {
-            _facingRight = true;
+            _facingLeft = true;
         }
         else if (v.x < 0)
         {
-            _facingRight = false;
+            _facingLeft = false;
         }
 
-        _spriteRenderer.flipX = _facingRight;
+        _spriteRenderer.flipX = _facingLeft;
 
-        if (_facingRight)
+        if (_facingLeft)
             _babyNull.transform.localPosition = new Vector2(0.336f, 0);
 
         else
@@ -272,8 +272,8 @@ public class PlayerContoller : MonoBehaviour
 
         if (_grounded && Mathf.Abs(velX) > 0.2)
         {
-            _playerAnimator.SetBool("running" + ((velX > 0 != _facingRight) ? string.Empty : "_back"), true);
-            _playerAnimator.SetBool("running" + ((velX <= 0 != _facingRight) ? string.Empty : "_back"), false);
+            _playerAnimator.SetBool("running" + ((velX > 0 != _facingLeft) ? string.Empty : "_back"), true);
+            _playerAnimator.SetBool("running" + ((velX <= 0 != _facingLeft) ? string.Empty : "_back"), false);
         } else
         {
             _playerAnimator.SetBool("running", false);
