@@ -175,8 +175,8 @@ public class PlayerContoller : MonoBehaviour
     /// </summary>
     void Run()
     {
-        Vector3 difference = _camera.ScreenToWorldPoint(Input.mousePosition);
-        Vector3 v = (transform.position) - difference;
+        Vector3 mousePos = _camera.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 v = transform.position - mousePos;
 
         //Toggle Spriterenderer flipX
         if (v.x > 0)
